@@ -123,6 +123,10 @@ namespace RegistryCL
                     rk_Base = Microsoft.Win32.Registry.Users.OpenSubKey(key, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree, System.Security.AccessControl.RegistryRights.FullControl);
                     break;
             }
+            if (rk_Base == null)
+            {
+                throw new Exception("Could not write registry key.");
+            }
             rk_Base.SetValue(name, value);
             rk_Base.Close();
         }
@@ -146,6 +150,10 @@ namespace RegistryCL
                 case KEY_BASE.USERS:
                     rk_Base = Microsoft.Win32.Registry.Users.OpenSubKey(key, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree, System.Security.AccessControl.RegistryRights.FullControl);
                     break;
+            }
+            if (rk_Base == null)
+            {
+                throw new Exception("Could not write registry key.");
             }
             rk_Base.DeleteValue(name);
             rk_Base.Close();
@@ -171,6 +179,10 @@ namespace RegistryCL
                     rk_Base = Microsoft.Win32.Registry.Users.OpenSubKey(key, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree, System.Security.AccessControl.RegistryRights.FullControl);
                     break;
             }
+            if (rk_Base == null)
+            {
+                throw new Exception("Could not write registry key.");
+            }
             rk_Base.CreateSubKey(name);
             rk_Base.Close();
         }
@@ -194,6 +206,10 @@ namespace RegistryCL
                 case KEY_BASE.USERS:
                     rk_Base = Microsoft.Win32.Registry.Users.OpenSubKey(key, Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree, System.Security.AccessControl.RegistryRights.FullControl);
                     break;
+            }
+            if (rk_Base == null)
+            {
+                throw new Exception("Could not write registry key.");
             }
             rk_Base.DeleteSubKeyTree(name);
             rk_Base.Close();

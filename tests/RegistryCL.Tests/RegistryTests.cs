@@ -122,5 +122,16 @@ namespace RegistryCL.Tests
             Assert.Equal("Could not read registry key.", Assert.Throws<Exception>(() => reader.ReadValueNames(KEY_BASE.CURRENT_USER, key)).Message);
             Assert.Equal("Could not read registry key.", Assert.Throws<Exception>(() => reader.ReadSubKeyNames(KEY_BASE.CURRENT_USER, key)).Message);
         }
+
+        [Fact]
+        public void Writers_ThrowForAMissingKey()
+        {
+            RegistryWriter writer = new RegistryWriter();
+
+            Assert.Equal("Could not write registry key.", Assert.Throws<Exception>(() => writer.WriteValueName(KEY_BASE.CURRENT_USER, key, "Name", 1)).Message);
+            Assert.Equal("Could not write registry key.", Assert.Throws<Exception>(() => writer.DeleteValueName(KEY_BASE.CURRENT_USER, key, "Name")).Message);
+            Assert.Equal("Could not write registry key.", Assert.Throws<Exception>(() => writer.WriteSubKey(KEY_BASE.CURRENT_USER, key, "Child")).Message);
+            Assert.Equal("Could not write registry key.", Assert.Throws<Exception>(() => writer.DeleteSubKey(KEY_BASE.CURRENT_USER, key, "Child")).Message);
+        }
     }
 }
